@@ -129,8 +129,7 @@ namespace PRIRORA.BroadcastOverviewScreen
         {
             // The assigner sets up its own clients for both routers and the frame synchroniser in
             // its constructor.
-            var assigner = new BroadcastOverviewScreenAssigner();
-            return assigner;
+            return new BroadcastOverviewScreenAssigner();
         }
 
         #region Add Initialisation Entries Methods
