@@ -16,12 +16,12 @@ namespace PRIRORA.BroadcastOverviewScreen
     /// </summary>
     public partial class MainWindow : ApplicationViewMainWindow, ISelectionManager
     {
-        // <summary>
-        //  Initialize a new instance of the MainWindow class.
-        // </summary>
-        // <param name="systemStartSequencerId">
-        // Id used to identify this app to the system start sequencer.
-        // </param>
+        /// <summary>
+        ///  Initialize a new instance of the MainWindow class.
+        /// </summary>
+        /// <param name="systemStartSequencerId">
+        /// Id used to identify this app to the system start sequencer.
+        /// </param>
         public MainWindow(string systemStartSequencerId) : base("BroadcastOverview", systemStartSequencerId)
         {
             InitializeComponent();

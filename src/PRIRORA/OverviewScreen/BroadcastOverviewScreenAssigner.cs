@@ -76,7 +76,7 @@ namespace PRIRORA.OverviewScreen
             AssignerControl.SetDefaultDefaultMessageDisplay(new StatusBarMessageDisplay());
         }
 
-        // <summary>
+        /// <summary>
         /// Gets the size of the control dictionary.
         /// </summary>
         /// <returns>The size of the control dictionary.</returns>
@@ -87,7 +87,7 @@ namespace PRIRORA.OverviewScreen
             return ((IAssignerInternals)this).GetControlDictionarySize();
         }
 
-        // <summary>
+        /// <summary>
         /// Gets the size of the function dictionary.
         /// </summary>
         /// <returns>The size of the function dictionary.</returns>
